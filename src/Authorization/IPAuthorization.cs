@@ -1,4 +1,4 @@
-using EVRAREN.DataManager;
+using RSLERP.DataManager;
 using System.Web.Mvc;
 using System.Linq;
 using System.Web.Routing;

@@ -1,8 +1,8 @@
 using IpCameraSetup.Authorization;
 using IpCameraSetup.Models;
-using EVRAREN.DataManager;
-using EVRAREN.DataManager.BLL;
-using EVRAREN.DataManager.Entity;
+using RSLERP.DataManager;
+using RSLERP.DataManager.BLL;
+using RSLERP.DataManager.Entity;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
