@@ -110,12 +110,130 @@ namespace IpCameraSetup.Tests
             Assert.Contains("An error occurred", client.GetAsync(url + "/Company/Load/0").Result.Content.ReadAsStringAsync().Result);
         }
 
+        [Fact]
+        public void OnchangeeventRendersTheLoadForm()
+        {
+            Login("sa", "sa");
+            foreach (string c in new[] { "Company", "User", "Department", "Classroom", "IPCameraConfig" })
+                Assert.Contains("action=\"/" + c + "/Store\"", Post("/" + c + "/onchangeevent"));
+        }
 
+        [Fact]
+        public void CompanyIsSavedEditedAndNeedsAName()
+        {
+            Login("sa", "sa");
+            string list = Post("/Company/Store", "VM_COMPANY.id=0", "VM_COMPANY.name=Old" + run);
+            Assert.Contains("Saved successfully.", list);
+            string id = Id(list, "Old" + run);
+            Assert.Contains("value=\"Old" + run + "\"", Get("/Company/Load/" + id));
+            list = Post("/Company/Store", "VM_COMPANY.id=" + id, "VM_COMPANY.name=New" + run);
+            Assert.DoesNotContain("Old" + run, list);
+            Assert.Single(Regex.Matches(list, ">New" + run + "<").Cast<Match>());
+            Assert.Contains("The name field is required.", Post("/Company/Store", "VM_COMPANY.id=0", "VM_COMPANY.name="));
+        }
 
+        [Fact]
+        public void UserKeepsTheChosenDepartmentsAndThePassword()
+        {
+            NewUser("Staff", 2, out string company);
+            string d1 = SaveDepartment("D1"), d2 = SaveDepartment("D2");
+            Login("sa", "sa");
+            string users = Post("/User/Store", "VM_USER.id=0", "VM_USER.username=V" + run, "VM_USER.password=pv", "VM_USER.role=2", "VM_USER.company_id=" + company,
+                "VM_USERDEPTS[0].choose=true", "VM_USERDEPTS[0].department_id=" + d1, "VM_USERDEPTS[1].choose=true", "VM_USERDEPTS[1].department_id=" + d2);
+            string v = Id(users, "V" + run);
+            string views = Get("/User/Views/" + v);
+            Assert.Contains("D1" + run, views);
+            Assert.Contains("D2" + run, views);
+            Assert.Contains("checked=\"checked\"", Get("/User/SelectDepartment?comID=" + company + "&usrID=" + v));
+            Post("/User/Store", "VM_USER.id=" + v, "VM_USER.username=V" + run, "VM_USER.role=2", "VM_USER.company_id=" + company,
+                "VM_USERDEPTS[0].choose=true", "VM_USERDEPTS[0].department_id=" + d1, "VM_USERDEPTS[1].choose=false", "VM_USERDEPTS[1].department_id=" + d2);
+            views = Get("/User/Views/" + v);
+            Assert.Contains("D1" + run, views);
+            Assert.DoesNotContain("D2" + run, views);
+            Assert.Contains("V" + run, Get("/Department/Views/" + d1));
+            Assert.DoesNotContain("V" + run, Get("/Department/Views/" + d2));
+            Assert.Contains("<h2>IP Camera Setup</h2>", Login("V" + run, "pv"));
+        }
 
+        [Fact]
+        public void RoleGatesThePagesAndTheMenu()
+        {
+            NewUser("Gate", 2, out _);
+            Assert.Contains("You have no permission", Get("/Company/Index"));
+            NewUser("Admin", 1, out _);
+            string home = Get("/Home/Index");
+            foreach (string c in new[] { "Company", "User" })
+                Assert.Contains("href=\"/" + c + "\" >", home);
+            foreach (string c in new[] { "Department", "Classroom", "DomainConfig", "IPCameraConfig" })
+                Assert.Contains("href=\"/" + c + "\" style='display:none'", home);
+        }
 
+        [Fact]
+        public void DepartmentsAndClassroomsBelongToTheCompany()
+        {
+            NewUser("A", 2, out _);
+            string dep = SaveDepartment("Dep");
+            Assert.Contains("The name field is required.", Post("/Department/Store", "VM_DEPARTMENT.id=0", "VM_DEPARTMENT.name="));
+            string deps = Post("/Department/Store", "VM_DEPARTMENT.id=" + dep, "VM_DEPARTMENT.name=Dep2" + run);
+            Assert.Equal(1, Rows(deps));
+            Assert.Contains("Dep2" + run, Get("/Classroom/Load"));
+            string rooms = Post("/Classroom/Store", "VM_CLASSROOM.id=0", "VM_CLASSROOM.name=Room" + run, "VM_CLASSROOM.department_id=" + dep);
+            Assert.Contains("The name field is required.", Post("/Classroom/Store", "VM_CLASSROOM.id=0", "VM_CLASSROOM.name=", "VM_CLASSROOM.department_id=" + dep));
+            rooms = Post("/Classroom/Store", "VM_CLASSROOM.id=" + Id(rooms, "Room" + run), "VM_CLASSROOM.name=Room2" + run, "VM_CLASSROOM.department_id=" + dep);
+            Assert.Equal(1, Rows(rooms));
+            Assert.Contains("Room2" + run, rooms);
+            NewUser("B", 2, out _);
+            Assert.DoesNotContain("Dep2" + run, Get("/Department/Index"));
+            Assert.DoesNotContain("Room2" + run, Get("/Classroom/Index"));
+        }
 
+        [Fact]
+        public void DomainConfigIsSavedAndEdited()
+        {
+            Login("sa", "sa");
+            string list = Post("/DomainConfig/Store", "VM_DOMAINCONFIG.id=0", "VM_DOMAINCONFIG.domain_name=old" + run, "VM_DOMAINCONFIG.ip_address=127.0.0.1");
+            list = Post("/DomainConfig/Store", "VM_DOMAINCONFIG.id=" + Id(list, "old" + run), "VM_DOMAINCONFIG.domain_name=new" + run, "VM_DOMAINCONFIG.ip_address=127.0.0.2");
+            Assert.DoesNotContain("old" + run, list);
+            Assert.Contains(">new" + run + "</td><td>127.0.0.2<", list);
+        }
 
+        [Fact]
+        public void CamerasAreListedByDepartmentWithItsClassrooms()
+        {
+            NewUser("Cam", 2, out _);
+            string a = SaveDepartment("DA"), b = SaveDepartment("DB");
+            Post("/Classroom/Store", "VM_CLASSROOM.id=0", "VM_CLASSROOM.name=RA" + run, "VM_CLASSROOM.department_id=" + a);
+            Post("/Classroom/Store", "VM_CLASSROOM.id=0", "VM_CLASSROOM.name=RB" + run, "VM_CLASSROOM.department_id=" + b);
+            string rooms = Get("/IPCameraConfig/SelectClassRoom?deptID=" + a);
+            Assert.Contains("RA" + run, rooms);
+            Assert.DoesNotContain("RB" + run, rooms);
+            foreach (string d in new[] { a, b })
+                Post("/IPCameraConfig/Store", "VM_IPCAMERACONFIG.id=0", "VM_IPCAMERACONFIG.camera_name=Cam" + d, "VM_IPCAMERACONFIG.camera_ip=127.0.0.1",
+                    "VM_IPCAMERACONFIG.record_path=/tmp", "VM_IPCAMERACONFIG.department_id=" + d, "VM_IPCAMERACONFIG.classroom_id=1");
+            Assert.Equal(2, Rows(Get("/IPCameraConfig/Index")));
+            string found = Post("/IPCameraConfig/Search", "VM_DEPARTMENT.id=" + a);
+            Assert.Contains(">Cam" + a + "<", found);
+            Assert.DoesNotContain(">Cam" + b + "<", found);
+            Assert.Equal(2, Rows(Post("/IPCameraConfig/Search", "VM_DEPARTMENT.id=0")));
+            Assert.Contains("The camera_name field is required.", Post("/IPCameraConfig/Store", "VM_IPCAMERACONFIG.id=0", "VM_IPCAMERACONFIG.camera_name=", "VM_IPCAMERACONFIG.department_id=" + a));
+        }
 
+        [Fact]
+        public void StreamSendsTheNewestNonEmptyFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "stream" + run);
+            Directory.CreateDirectory(dir);
+            var files = new[] { "old", "new", "" };
+            for (int i = 0; i < 3; i++)
+            {
+                File.WriteAllText(Path.Combine(dir, i + ".mp4"), files[i]);
+                File.SetLastWriteTime(Path.Combine(dir, i + ".mp4"), DateTime.Now.AddMinutes(i - 3));
+            }
+            var video = client.GetAsync(url + "/Stream/Index?id=" + Uri.EscapeDataString(dir)).Result;
+            Assert.Equal("video/mp4", video.Content.Headers.ContentType.MediaType);
+            Assert.Equal("new", video.Content.ReadAsStringAsync().Result);
+            string src = Regex.Match(Get("/Stream/view?id=" + Uri.EscapeDataString(dir)), "<video[^>]* src=\"([^\"]+)\"").Groups[1].Value;
+            Assert.Equal("new", client.GetStringAsync(url + src).Result);
+        }
     }
 }

@@ -28,7 +28,7 @@ namespace IpCameraSetup.Controllers
 
         public ActionResult view(string id)
         {
-            return View(id);
+            return View((object)id);
         }
     }
 }
