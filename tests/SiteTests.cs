@@ -40,16 +40,26 @@ namespace IpCameraSetup.Tests
         }
     }
 
-    //drives the site as a browser does; the role lives in Application state, so the tests of this one class run one after another
+    //drives the site as a browser does, with cookies of its own; a test makes another instance for each other visitor
     public class SiteTests : IClassFixture<Site>
     {
         static readonly string run = DateTime.Now.Ticks.ToString();
+        readonly Site site;
         readonly string url;
-        readonly HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+        readonly CookieContainer cookies = new CookieContainer();
+        readonly HttpClient client;
 
-        public SiteTests(Site site) { url = site.Url; }
+        public SiteTests(Site site)
+        {
+            this.site = site;
+            url = site.Url;
+            client = new HttpClient(new HttpClientHandler { CookieContainer = cookies });
+        }
 
         string Get(string path) => client.GetStringAsync(url + path).Result;
+
+        //the page whatever its status, the Error view's 500 included
+        string Page(string path) => client.GetAsync(url + path).Result.Content.ReadAsStringAsync().Result;
 
         string Post(string path, params string[] form)
         {
@@ -107,15 +117,20 @@ namespace IpCameraSetup.Tests
             Assert.Contains("Your contact page.", Get("/Home/Contact"));
             foreach (string page in new[] { "/Account/Index", "/Access/Index", "/Common/Index" })
                 Get(page);
-            Assert.Contains("An error occurred", client.GetAsync(url + "/Company/Load/0").Result.Content.ReadAsStringAsync().Result);
+            Login("sa", "sa");
+            Assert.Contains("An error occurred", Page("/Company/Load/0"));
         }
 
         [Fact]
         public void OnchangeeventRendersTheLoadForm()
         {
             Login("sa", "sa");
+            SaveDepartment("Typed");
             foreach (string c in new[] { "Company", "User", "Department", "Classroom", "IPCameraConfig" })
                 Assert.Contains("action=\"/" + c + "/Store\"", Post("/" + c + "/onchangeevent"));
+            //the form comes back with the company's departments
+            foreach (string c in new[] { "Classroom", "IPCameraConfig" })
+                Assert.Contains(">Typed" + run + "<", Post("/" + c + "/onchangeevent"));
         }
 
         [Fact]
@@ -150,9 +165,9 @@ namespace IpCameraSetup.Tests
             views = Get("/User/Views/" + v);
             Assert.Contains("D1" + run, views);
             Assert.DoesNotContain("D2" + run, views);
+            Assert.Contains("<h2>IP Camera Setup</h2>", Login("V" + run, "pv"));
             Assert.Contains("V" + run, Get("/Department/Views/" + d1));
             Assert.DoesNotContain("V" + run, Get("/Department/Views/" + d2));
-            Assert.Contains("<h2>IP Camera Setup</h2>", Login("V" + run, "pv"));
         }
 
         [Fact]
@@ -160,12 +175,23 @@ namespace IpCameraSetup.Tests
         {
             NewUser("Gate", 2, out _);
             Assert.Contains("You have no permission", Get("/Company/Index"));
-            NewUser("Admin", 1, out _);
-            string home = Get("/Home/Index");
+            var admin = new SiteTests(site);
+            admin.NewUser("Admin", 1, out _);
+            string home = admin.Get("/Home/Index");
             foreach (string c in new[] { "Company", "User" })
                 Assert.Contains("href=\"/" + c + "\" >", home);
             foreach (string c in new[] { "Department", "Classroom", "DomainConfig", "IPCameraConfig" })
                 Assert.Contains("href=\"/" + c + "\" style='display:none'", home);
+            //each visitor keeps the role of its own login
+            Assert.Contains("<h2>Departments</h2>", Get("/Department/Index"));
+            //a visitor not logged in sees and saves nothing, nor one whose login outlived its session
+            var anonymous = new SiteTests(site);
+            Assert.Contains("You have no permission", anonymous.Get("/Company/Index"));
+            anonymous.Post("/Company/Store", "VM_COMPANY.id=0", "VM_COMPANY.name=Anon" + run);
+            anonymous.Post("/User/Store", "VM_USER.id=0", "VM_USER.username=Anon" + run, "VM_USER.role=1");
+            Assert.DoesNotContain("Anon" + run, admin.Get("/Company/Index") + admin.Get("/User/Index"));
+            anonymous.cookies.Add(new Uri(url), admin.cookies.GetCookies(new Uri(url))[".MONOAUTH"]);
+            Assert.Contains("You have no permission", anonymous.Get("/Company/Index"));
         }
 
         [Fact]
@@ -177,14 +203,14 @@ namespace IpCameraSetup.Tests
             string deps = Post("/Department/Store", "VM_DEPARTMENT.id=" + dep, "VM_DEPARTMENT.name=Dep2" + run);
             Assert.Equal(1, Rows(deps));
             Assert.Contains("Dep2" + run, Get("/Classroom/Load"));
-            string rooms = Post("/Classroom/Store", "VM_CLASSROOM.id=0", "VM_CLASSROOM.name=Room" + run, "VM_CLASSROOM.department_id=" + dep);
+            string room = Id(Post("/Classroom/Store", "VM_CLASSROOM.id=0", "VM_CLASSROOM.name=Room" + run, "VM_CLASSROOM.department_id=" + dep), "Room" + run);
             Assert.Contains("The name field is required.", Post("/Classroom/Store", "VM_CLASSROOM.id=0", "VM_CLASSROOM.name=", "VM_CLASSROOM.department_id=" + dep));
-            rooms = Post("/Classroom/Store", "VM_CLASSROOM.id=" + Id(rooms, "Room" + run), "VM_CLASSROOM.name=Room2" + run, "VM_CLASSROOM.department_id=" + dep);
+            string rooms = Post("/Classroom/Store", "VM_CLASSROOM.id=" + room, "VM_CLASSROOM.name=Room2" + run, "VM_CLASSROOM.department_id=" + dep);
             Assert.Equal(1, Rows(rooms));
             Assert.Contains("Room2" + run, rooms);
             NewUser("B", 2, out _);
-            Assert.DoesNotContain("Dep2" + run, Get("/Department/Index"));
-            Assert.DoesNotContain("Room2" + run, Get("/Classroom/Index"));
+            Assert.DoesNotContain("Dep2" + run, Get("/Department/Index") + Page("/Department/Views/" + dep));
+            Assert.DoesNotContain("Room2" + run, Get("/Classroom/Index") + Page("/Classroom/Load/" + room));
         }
 
         [Fact]
@@ -229,7 +255,13 @@ namespace IpCameraSetup.Tests
                 File.WriteAllText(Path.Combine(dir, i + ".mp4"), files[i]);
                 File.SetLastWriteTime(Path.Combine(dir, i + ".mp4"), DateTime.Now.AddMinutes(i - 3));
             }
-            var video = client.GetAsync(url + "/Stream/Index?id=" + Uri.EscapeDataString(dir)).Result;
+            string index = "/Stream/Index?id=" + Uri.EscapeDataString(dir);
+            Assert.NotEqual("new", Page(index));
+            //only a folder that a camera of the company records to
+            NewUser("Play", 2, out _);
+            Assert.Equal(HttpStatusCode.NotFound, client.GetAsync(url + index).Result.StatusCode);
+            Post("/IPCameraConfig/Store", "VM_IPCAMERACONFIG.id=0", "VM_IPCAMERACONFIG.camera_name=Play", "VM_IPCAMERACONFIG.record_path=" + dir);
+            var video = client.GetAsync(url + index).Result;
             Assert.Equal("video/mp4", video.Content.Headers.ContentType.MediaType);
             Assert.Equal("new", video.Content.ReadAsStringAsync().Result);
             string src = Regex.Match(Get("/Stream/view?id=" + Uri.EscapeDataString(dir)), "<video[^>]* src=\"([^\"]+)\"").Groups[1].Value;

@@ -13,10 +13,11 @@ namespace IpCameraSetup.Authorization
 
         protected override bool AuthorizeCore(HttpContextBase httpContext)
         {
-            base.AuthorizeCore(httpContext);
+            if (!base.AuthorizeCore(httpContext))
+                return false;
 
             var userName = httpContext.User.Identity.Name;
-            string role = HttpContext.Current.Application[GLobalSessionName.GLOBAL_SESSION_ROLE].ToString();
+            string role = HttpContext.Current.Session[GLobalSessionName.GLOBAL_SESSION_ROLE]?.ToString();
 
             if (AccessLevels.Contains(role))
                 return true;

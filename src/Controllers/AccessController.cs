@@ -42,7 +42,7 @@ namespace IpCameraSetup.Controllers
                          };
 
             string htmlAttributes ="";
-            try { htmlAttributes = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_ROLE].ToString(); } catch { }
+            try { htmlAttributes = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_ROLE].ToString(); } catch { }
 
             if (htmlAttributes == "Admin")
             {

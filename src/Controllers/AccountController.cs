@@ -49,8 +49,8 @@ namespace IpCameraSetup.Controllers
             {
 
                 FormsAuthentication.SetAuthCookie(vmdl.VM_USER.username, false);
-                HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY] = userLogged[0].company_id + "";
-                HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_USERID] = userLogged[0].id + "";
+                HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY] = userLogged[0].company_id + "";
+                HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_USERID] = userLogged[0].id + "";
                 //get role
                 string _role = "sa";
                 if (userLogged[0].role == 1)
@@ -62,7 +62,7 @@ namespace IpCameraSetup.Controllers
                     _role = "User";
                 }
 
-                HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_ROLE] = _role ?? "";
+                HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_ROLE] = _role ?? "";
                 Session[GLobalSessionName.GLOBAL_SESSION_USERID] = userLogged[0].id + "";
 
 

@@ -14,14 +14,14 @@ using IpCameraSetup.Authorization;
 
 namespace IpCameraSetup.Controllers
 {
+    [IPAuthorization(AccessLevels = new[] { "User", "sa" }, AccessAction = "common")]
     public class ClassroomController : Controller
     {
         // GET: Classroom      
 
-        [IPAuthorization(AccessLevels = new[] { "User", "sa" }, AccessAction = "common")]
         public ActionResult Index()
         {
-            string companyid = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string companyid = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             if (TempData["ViewModel"] != null)
             {
                 vm = (ViewModel)TempData["ViewModel"];
@@ -36,8 +36,8 @@ namespace IpCameraSetup.Controllers
 
         public ActionResult Load(string id)
         {
-            string companyid = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
-            if (id != null) { vm.VM_CLASSROOM = clrbll.GetClassroomsByID(id).Single(); } else { vm.VM_CLASSROOM = new Classrooms(); }
+            string companyid = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            if (id != null) { vm.VM_CLASSROOM = clrbll.GetClassroomsByID(id).Single(cls => cls.company_id == companyid); } else { vm.VM_CLASSROOM = new Classrooms(); }
             vm.VM_CLASSROOM.company_id = companyid ?? "";
             vm.VM_CLASSROOMS = new List<Classrooms>();
             vm.VM_DEPARTMENTS = depbll.GetDepartmentsByComapanyAll(companyid);
@@ -47,7 +47,7 @@ namespace IpCameraSetup.Controllers
         [HttpPost]
         public ActionResult Store(ViewModel vmdl)
         {
-            string companyid = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string companyid = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             vmdl.VM_CLASSROOM.company_id = companyid;
             if (ModelState.IsValid) {
 
@@ -71,7 +71,8 @@ namespace IpCameraSetup.Controllers
         [HttpPost]   
         public ActionResult onchangeevent(ViewModel vmdl)
         {
-            return View("Load", vm); ;
+            vmdl.VM_DEPARTMENTS = depbll.GetDepartmentsByComapanyAll(HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString());
+            return View("Load", vmdl);
         }
 
         RSLERP.DataManager.Utility util = new RSLERP.DataManager.Utility();

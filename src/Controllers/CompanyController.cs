@@ -14,10 +14,10 @@ using IpCameraSetup.Authorization;
 
 namespace IpCameraSetup.Controllers
 {
+    [IPAuthorization(AccessLevels = new[] {"Admin", "sa"},AccessAction ="common")]
     public class CompanyController : Controller
     {
         // GET: Company
-        [IPAuthorization(AccessLevels = new[] {"Admin", "sa"},AccessAction ="common")]
         public ActionResult Index()
         {
             if (TempData["ViewModel"] != null)

@@ -14,13 +14,13 @@ using IpCameraSetup.Authorization;
 
 namespace IpCameraSetup.Controllers
 {
+    [IPAuthorization(AccessLevels = new[] { "User", "sa" }, AccessAction = "common")]
     public class DepartmentController : Controller
     {
         // GET: Department
-        [IPAuthorization(AccessLevels = new[] { "User", "sa" }, AccessAction = "common")]
         public ActionResult Index()
         {
-            string companyid = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string companyid = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             vm.VM_DEPARTMENT = new Departments();
             vm.VM_DEPARTMENT.company_id = Convert.ToInt32(companyid);
             if (TempData["ViewModel"] != null)
@@ -38,14 +38,16 @@ namespace IpCameraSetup.Controllers
 
         public ActionResult Load(string id)
         {
-            if (id != null) { vm.VM_DEPARTMENT = depbll.GetDepartmentsByID(id).Single(); } else { vm.VM_DEPARTMENT = new Departments(); };
+            string companyid = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            if (id != null) { vm.VM_DEPARTMENT = depbll.GetDepartmentsByID(id).Single(dep => dep.company_id + "" == companyid); } else { vm.VM_DEPARTMENT = new Departments(); };
             vm.VM_DEPARTMENTS = new List<Departments>();
             return View(vm);
         }
         public ActionResult Views(string id)
         {
+            string companyid = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             vm.VM_COMPANYS = combll.GetCompanysAll();
-            vm.VM_DEPARTMENT = depbll.GetDepartmentsByID(id).Single();
+            vm.VM_DEPARTMENT = depbll.GetDepartmentsByID(id).Single(dep => dep.company_id + "" == companyid);
             vm.VM_DEPARTMENTS = new List<Departments>();
             vm.VM_USERDEPTS = usdbll.GetUserDeptsByDept("", id).FindAll(dep => dep.choose == true);
             return View(vm);
@@ -54,7 +56,7 @@ namespace IpCameraSetup.Controllers
         [HttpPost]
         public ActionResult Store(ViewModel vmdl)
         {
-            string companyid = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string companyid = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             vmdl.VM_DEPARTMENT.company_id = Convert.ToInt32(companyid);
             if (ModelState.IsValid)
             {

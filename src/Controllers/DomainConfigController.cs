@@ -14,10 +14,10 @@ using IpCameraSetup.Authorization;
 
 namespace IpCameraSetup.Controllers
 {
+    [IPAuthorization(AccessLevels = new[] { "User", "sa" }, AccessAction = "common")]
     public class DomainConfigController : Controller
     {
         // GET: DomainConfig
-        [IPAuthorization(AccessLevels = new[] { "User", "sa" }, AccessAction = "common")]
         public ActionResult Index()
         {
             if (TempData["ViewModel"] != null)

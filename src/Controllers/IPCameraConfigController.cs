@@ -11,6 +11,7 @@ using System.Web.Mvc;
 
 namespace IpCameraSetup.Controllers
 {
+    [IPAuthorization(AccessLevels = new string[] { "User", "sa" }, AccessAction = "common")]
     public class IPCameraConfigController : Controller
     {
         private ViewModel vm = new ViewModel();
@@ -20,10 +21,9 @@ namespace IpCameraSetup.Controllers
         private ClassroomBLL clsBll = new ClassroomBLL();
         private Utility util = new Utility();
         // GET: IPCameraConfig
-        [IPAuthorization(AccessLevels = new string[] { "User", "sa" }, AccessAction = "common")]
         public ActionResult Index()
         {
-            string cmp_id = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string cmp_id = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             if (TempData["ViewModel"] != null)
             {
                 vm = (ViewModel)TempData["ViewModel"];
@@ -38,10 +38,10 @@ namespace IpCameraSetup.Controllers
 
         public ActionResult Load(string id)
         {
-            string cmp_id = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string cmp_id = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             if (id != null)
             {
-                vm.VM_IPCAMERACONFIG = ipccbll.GetIPCameraConfigsByID(id).Single();
+                vm.VM_IPCAMERACONFIG = ipccbll.GetIPCameraConfigsByID(id).Single(ipc => ipc.company_id == cmp_id);
             }
             else
             {
@@ -57,7 +57,7 @@ namespace IpCameraSetup.Controllers
         [HttpPost]
         public ActionResult Store(ViewModel vmdl)
         {
-            string cmp_id = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string cmp_id = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             vmdl.VM_IPCAMERACONFIG.company_id = cmp_id;
             if (ModelState.IsValid)
             {
@@ -84,7 +84,7 @@ namespace IpCameraSetup.Controllers
         [HttpPost]
         public ActionResult Search(ViewModel vmdl)
         {
-            string cmp_id = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string cmp_id = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             if (vmdl.VM_DEPARTMENT.id == 0)
             {
                 vmdl.VM_IPCAMERACONFIGS = ipccbll.GetIPCameraConfigsByDept(cmp_id, "");
@@ -105,7 +105,7 @@ namespace IpCameraSetup.Controllers
             {
                 classID = "0";
             }
-            string cmp_id = HttpContext.Application[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
+            string cmp_id = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString();
             vm.VM_IPCAMERACONFIG = new IPCameraConfigs();
             vm.VM_IPCAMERACONFIG.classroom_id = Convert.ToInt32(classID);
             vm.VM_IPCAMERACONFIG.department_id = deptID;
@@ -116,7 +116,8 @@ namespace IpCameraSetup.Controllers
         [HttpPost]
         public ActionResult onchangeevent(ViewModel vmdl)
         {
-            return View("Load", vm);
+            vmdl.VM_DEPARTMENTS = depbll.GetDepartmentsByComapanyAll(HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY].ToString());
+            return View("Load", vmdl);
         }
     }
 }

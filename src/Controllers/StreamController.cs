@@ -2,14 +2,20 @@ using System;
 using System.Web;
 using System.Web.Mvc;
 using System.IO;
+using RSLERP.DataManager;
+using RSLERP.DataManager.BLL;
 
 namespace IpCameraSetup.Controllers
 {
+    [Authorize]
     public class StreamController : Controller
     {
         // GET: Stream
         public ActionResult Index(string id)
         {
+            //only the record folder of a camera of the logged-in company
+            if (!new IPCameraConfigBLL().GetIPCameraConfigsByComapanyAll(HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY] + "").Exists(ipc => ipc.record_path == id))
+                return HttpNotFound();
             System.IO.DirectoryInfo dirInfo = new System.IO.DirectoryInfo(id);
             System.IO.FileInfo[] fileInfoArray = dirInfo.GetFiles();
             DateTime maxDate = DateTime.MinValue;
@@ -23,6 +29,8 @@ namespace IpCameraSetup.Controllers
                     filename = fileInfo.FullName;
                 }
             }
+            if (filename == "")
+                return HttpNotFound();
             return File(filename, "video/mp4");
         }
 

@@ -10,6 +10,7 @@ using System.Web.Mvc;
 
 namespace IpCameraSetup.Controllers
 {
+    [IPAuthorization(AccessLevels = new string[] { "Admin", "sa" }, AccessAction = "common")]
     public class UserController : Controller
     {
         private ViewModel vm = new ViewModel();
@@ -19,7 +20,6 @@ namespace IpCameraSetup.Controllers
         private UserDeptBLL usdbll = new UserDeptBLL();
         private Utility util = new Utility();
         // GET: User
-        [IPAuthorization(AccessLevels = new string[] { "Admin", "sa" }, AccessAction = "common")]
         public ActionResult Index()
         {
             if (TempData["ViewModel"] != null)
@@ -72,7 +72,7 @@ namespace IpCameraSetup.Controllers
                 }
                 Users usr = usrbll.InsertUserGetID(vmdl.VM_USER);
 
-                if (vmdl.VM_USERDEPTS != null && vmdl.VM_USERDEPTS.Count > 0)
+                if (usr.id > 0 && vmdl.VM_USERDEPTS != null && vmdl.VM_USERDEPTS.Count > 0)
                 {
                     vmdl.VM_USERDEPTS = vmdl.VM_USERDEPTS.FindAll(x => x.choose);
                     vmdl.VM_USERDEPTS.ForEach(usd => { 
@@ -117,7 +117,8 @@ namespace IpCameraSetup.Controllers
         [HttpPost]
         public ActionResult onchangeevent(ViewModel vmdl)
         {
-            return View("Load", vm);
+            vmdl.VM_COMPANYS = combll.GetCompanysAll();
+            return View("Load", vmdl);
         }
     }
 }
