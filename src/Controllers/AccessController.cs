@@ -29,24 +29,24 @@ namespace IpCameraSetup.Controllers
 
         public ActionResult linkshowhide(string resourseName)
         {
-            string[] array = new string[2]{
+            string[] adminResources = new string[2]{
                            "company","user"
                          };
 
-            string[] array1 = new string[4]{
+            string[] userResources = new string[4]{
                            "classroom","department","domainConfig","ipCameraConfig"
                          };
 
-            string[] array2 = new[]{
+            string[] saResources = new[]{
                           "company","user","classroom","department","domainConfig","ipCameraConfig"
                          };
 
-            string htmlAttributes ="";
-            try { htmlAttributes = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_ROLE].ToString(); } catch { }
+            string role ="";
+            try { role = HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_ROLE].ToString(); } catch { }
 
-            if (htmlAttributes == "Admin")
+            if (role == "Admin")
             {
-                if (array.Contains(resourseName))
+                if (adminResources.Contains(resourseName))
                 {
                     return Content("");
                 }
@@ -55,9 +55,9 @@ namespace IpCameraSetup.Controllers
                     return Content("style='display:none'");
                 }
             }
-            else if (htmlAttributes == "User")
+            else if (role == "User")
             {
-                if (array1.Contains(resourseName))
+                if (userResources.Contains(resourseName))
                 {
                     return Content("");
                 }
@@ -66,9 +66,9 @@ namespace IpCameraSetup.Controllers
                     return Content("style='display:none'");
                 }
             }
-            else if (htmlAttributes == "sa")
+            else if (role == "sa")
             {
-                if (array2.Contains(resourseName))
+                if (saResources.Contains(resourseName))
                 {
                     return Content("");
                 }
