@@ -16,7 +16,6 @@ namespace IpCameraSetup.Authorization
             if (!base.AuthorizeCore(httpContext))
                 return false;
 
-            var userName = httpContext.User.Identity.Name;
             string role = HttpContext.Current.Session[GLobalSessionName.GLOBAL_SESSION_ROLE]?.ToString();
 
             if (AccessLevels.Contains(role))

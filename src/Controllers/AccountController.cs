@@ -38,9 +38,8 @@ namespace IpCameraSetup.Controllers
         {
             //mask password
             if (vmdl.VM_USER.password != null) {
-                string password = util.Encode(vmdl.VM_USER.password);
-                 vmdl.VM_USER.password = password;
-            }; 
+                vmdl.VM_USER.password = util.Encode(vmdl.VM_USER.password);
+            }
  
             List<Users> userLogged = usrbll.UserCredentials(vmdl.VM_USER);
 
@@ -62,8 +61,7 @@ namespace IpCameraSetup.Controllers
                     _role = "User";
                 }
 
-                HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_ROLE] = _role ?? "";
-                Session[GLobalSessionName.GLOBAL_SESSION_USERID] = userLogged[0].id + "";
+                HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_ROLE] = _role;
 
 
                 return RedirectToAction("Index", "Home");

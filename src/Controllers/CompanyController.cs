@@ -62,7 +62,7 @@ namespace IpCameraSetup.Controllers
         [HttpPost]
         public ActionResult onchangeevent(ViewModel vmdl)
         {
-            return View("Load", vm); ;
+            return View("Load", vm);
         }
 
         RSLERP.DataManager.Utility util = new RSLERP.DataManager.Utility();

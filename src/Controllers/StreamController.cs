@@ -25,7 +25,6 @@ namespace IpCameraSetup.Controllers
                 if (fileInfo.LastWriteTime > maxDate && fileInfo.Length > 0)
                 {
                     maxDate = fileInfo.LastWriteTime;
-                    string name = fileInfo.Name;
                     filename = fileInfo.FullName;
                 }
             }

@@ -67,8 +67,7 @@ namespace IpCameraSetup.Controllers
                 }
                 if (vmdl.VM_USER.password != null)
                 {
-                    string encodePass = util.Encode(vmdl.VM_USER.password);
-                    vmdl.VM_USER.password = encodePass;
+                    vmdl.VM_USER.password = util.Encode(vmdl.VM_USER.password);
                 }
                 Users usr = usrbll.InsertUserGetID(vmdl.VM_USER);
 
