@@ -10,11 +10,12 @@ namespace IpCameraSetup.Controllers
     [Authorize]
     public class StreamController : Controller
     {
+        private IPCameraConfigBLL ipccbll = new IPCameraConfigBLL();
         // GET: Stream
         public ActionResult Index(string id)
         {
             //only the record folder of a camera of the logged-in company
-            if (!new IPCameraConfigBLL().GetIPCameraConfigsByComapanyAll(HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY] + "").Exists(ipc => ipc.record_path == id))
+            if (!ipccbll.GetIPCameraConfigsByComapanyAll(HttpContext.Session[GLobalSessionName.GLOBAL_SESSION_COMPANY] + "").Exists(ipc => ipc.record_path == id))
                 return HttpNotFound();
             System.IO.DirectoryInfo dirInfo = new System.IO.DirectoryInfo(id);
             System.IO.FileInfo[] fileInfoArray = dirInfo.GetFiles();
